@@ -76,8 +76,10 @@ public static class Program
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
         int frames = 1;
-        if (words.Count > 0 && int.TryParse(words[0], out frames)) words.RemoveAt(0);
-        else frames = 1;
+        if (words.Count > 0 && int.TryParse(words[0], out var count)){
+            frames = count;
+            words.RemoveAt(0);
+        }
         Input.axes.Clear();
         foreach (var word in words){
             var pair = word.Split('=');

@@ -32,9 +32,9 @@ public class Rumble : MonoBehaviour
             while(elapsed < duration){
                 //moves the camera randomly
                 var x = Random.Range(-1f, 1f) * magnitude;
-                // Only x is randomised within plus or minus magnitude; y and z stay at the saved
-                // position.
-                cam.transform.localPosition = new Vector3(x, ogPos.y, ogPos.z);
+                // Only x is randomised within plus or minus magnitude of the saved position; y and z
+                // stay at the saved position.
+                cam.transform.localPosition = new Vector3(ogPos.x + x, ogPos.y, ogPos.z);
                 elapsed += Time.deltaTime;
                 yield return null;
             }

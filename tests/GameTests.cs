@@ -112,7 +112,9 @@ public class GameTests
         Assert.Equal(new Vector3(x, 3, -5), At("Shaker"));
         Program.Run("40");
         Assert.Equal(new Vector3(0, 3, -5), At("Shaker"));
+        Find("Shaker").transform.position = new Vector3(10, 3, -5); //shakes around where it stands
         Program.Run("300");
+        Assert.InRange(At("Shaker").x, 9.5f, 10.5f);
         Assert.Equal(2, Lines("Rumble plays").Length);
         Program.Run("72 Vertical=1");
         Program.Run("400");
